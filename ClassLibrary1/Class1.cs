@@ -1,0 +1,4 @@
+namespace ClassLibrary1 {
+    public class Class1 {
+    }
+}

@@ -1,0 +1,4 @@
+namespace ClassLibrary2 {
+    public class Class2 {
+    }
+}

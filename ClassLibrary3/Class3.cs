@@ -1,0 +1,4 @@
+namespace ClassLibrary3 {
+    public class Class3 {
+    }
+}
