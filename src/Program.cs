@@ -14,8 +14,8 @@ namespace ClassLoaderTesting {
             AppDomain.CurrentDomain.AssemblyLoad += new AssemblyLoadEventHandler(CurrentDomain_AssemblyLoad);
 
             // load AppDomain
-            Type typeClient = Type.GetType("System.AppDomain");
-            if (typeClient == null)
+            Type typeAppDomain = Type.GetType("System.AppDomain");
+            if (typeAppDomain == null)
             {
                 Console.WriteLine("Can not load AppDomain by Type.GetType.");
             }
