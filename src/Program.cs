@@ -108,8 +108,8 @@ namespace ClassLoaderTesting {
             class2Object = new ClassLibrary2.Class2();
 
             // Load the Class2 type.
-            Type type1 = Type.GetType("ClassLibrary2.Class2, ClassLibrary2");
-            if (type1 == null)
+            Type type2 = Type.GetType("ClassLibrary2.Class2, ClassLibrary2");
+            if (type2 == null)
             {
                 Console.WriteLine("Can not load Class2 by Type.GetType.");
             }
@@ -123,8 +123,8 @@ namespace ClassLoaderTesting {
             class3Object = new ClassLibrary3.Class3();
 
             // Load the Class3 type.
-            Type type1 = Type.GetType("ClassLibrary3.Class3, ClassLibrary3");
-            if (type1 == null)
+            Type type3 = Type.GetType("ClassLibrary3.Class3, ClassLibrary3");
+            if (type3 == null)
             {
                 Console.WriteLine("Can not load Class3 by Type.GetType.");
             }
